@@ -1,0 +1,58 @@
+using UnityEngine;
+
+public class MessagePopupHandler : MonoBehaviour
+{
+    public static MessagePopupHandler Instance;
+
+    public UILabel MessageTitleLabel;
+    public UILabel MessageBodyLabel;
+    public UILabel ContinueMessageLabel;
+
+    public GameObject MessageContainer;
+
+    /// <summary>
+    /// Saved so that Close restores whatever pause state was set before the popup, rather than
+    /// always unpausing.
+    /// </summary>
+    private bool PauseStateBeforeMessage;
+
+    private bool DidLastPopPause;
+
+    void Awake()
+    {
+        Instance = this;
+    }
+
+    public void SetValues(string Title, string Message, string ContinueMessage, bool PauseUntilDismiss = false)
+    {
+        MessageContainer.SetActive(true);
+
+        MessageTitleLabel.text = Title.ToLower();
+        MessageBodyLabel.text = Message.ToLower();
+
+        if (!string.IsNullOrEmpty(ContinueMessage))
+        {
+            ContinueMessageLabel.text = ContinueMessage.ToLower();
+            ContinueMessageLabel.parent.cachedGameObject.SetActive(true);
+        }
+        else
+            ContinueMessageLabel.parent.cachedGameObject.SetActive(false);
+
+        // Set on every call, so showing a non-pausing popup over a pausing one means the later
+        // Close will not restore the pause.
+        DidLastPopPause = PauseUntilDismiss;
+        if (PauseUntilDismiss)
+        {
+            PauseStateBeforeMessage = GameManager.Instance.IsPaused;
+            GameManager.Instance.TogglePause(true);
+        }
+    }
+    
+    public void Close()
+    {
+        MessageContainer.SetActive(false);
+
+        if (DidLastPopPause)
+            GameManager.Instance.TogglePause(PauseStateBeforeMessage);
+    }
+}
