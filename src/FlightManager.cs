@@ -103,9 +103,9 @@ public class FlightManager : MonoBehaviour
     
     public int GetPublicFixedAltitude()
     {
-        // Same scale as GetPublicAltitude, 4 shown units per world unit; an Altitude of 250.4
+        // Same scale as GetPublicAltitude, 4 shown units per world unit; a FixedAltitude of 250.4
         // shows as 1002.
-        return Mathf.RoundToInt(Altitude * 4.0f);
+        return Mathf.RoundToInt(FixedAltitude * 4.0f);
     }
     
     public int GetPublicAltitude()
@@ -188,8 +188,8 @@ public class FlightManager : MonoBehaviour
             {
                 TimeInNoFlyZone += Time.deltaTime;
                 // Posted every frame while outside the bounds, and the countdown shown is the
-                // seconds spent out there so far, rounded.
-                MessageLogManager.Instance.AddMessage("You're leaving the map! Failure in (" + Mathf.RoundToInt(TimeInNoFlyZone) + ")", MessageLogManager.MessageType.Critical);
+                // seconds left before failure, rounded.
+                MessageLogManager.Instance.AddMessage("You're leaving the map! Failure in (" + Mathf.RoundToInt(NoFlyZoneTime - TimeInNoFlyZone) + ")", MessageLogManager.MessageType.Critical);
                 if(TimeInNoFlyZone >= NoFlyZoneTime)
                 {
                     LevelManager.Instance.LevelFailed(LevelManager.FailureReason.OutOfBounds, true);

@@ -8,6 +8,7 @@ public class LandingZoneHandler : MonoBehaviour {
 	public bool IsActive {get; private set;}
 	
 	public void SetActiveState(bool IsActive) {
+		this.IsActive = IsActive;
 	}
 	
 }

@@ -100,9 +100,8 @@ public class LevelDataHandler : MonoBehaviour {
 		
 		
 		if(Waypoints[WaypointID].WaypointState == WaypointHandler.WaypointStates.Active) {
-		    // The sound argument runs from -1 toward -0.5 as hits accumulate; e.g. 2 of 4 gives
-		    // -0.75.
-		    SoundManager.Instance.PlaySound(SoundManager.SoundList.WaypointCollected, Mathf.InverseLerp(0.0F, Waypoints.Count, TotalWaypointsCollected) * 0.5F - 1.0F);
+		    // The pitch runs from 1 toward 1.5 as hits accumulate; e.g. 2 of 4 gives 1.25.
+		    SoundManager.Instance.PlaySound(SoundManager.SoundList.WaypointCollected, Mathf.InverseLerp(0.0F, Waypoints.Count, TotalWaypointsCollected) * 0.5F + 1.0F);
 			Waypoints[WaypointID].SetState(WaypointHandler.WaypointStates.Collected);
 			
 			if(Waypoints.Count > (WaypointID + 1)) {

@@ -51,8 +51,8 @@ public class LightHandler : MonoBehaviour
 
         if(SelfRenderer != null)
         {
-            // The renderer is enabled when State is false and hidden when it is true.
-            SelfRenderer.enabled = !State;
+            // The renderer is enabled when State is true and hidden when it is false.
+            SelfRenderer.enabled = State;
         }
     }
 }

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CollectableHandler : MonoBehaviour
+{
+    public int RingID;
+}

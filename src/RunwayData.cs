@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class RunwayData : MonoBehaviour
+{
+    public Transform RunwayPos;
+    public Transform SpawnPosFwd;
+    public Transform SpawnPosBkwd;
+}
