@@ -81,11 +81,6 @@ public class SoundManager : MonoBehaviour
 
     public void PlayChatter()
     {
-        if (ChatterClips.Count == 0)
-        {
-            return;
-        }
-
         ChatterSource.clip = ChatterClips[Random.Range(0, ChatterClips.Count)];
         ChatterSource.Play();
     }

@@ -34,9 +34,6 @@ public class ThrottleStateHandler : MonoBehaviour
                 break;
         }
 
-        if (Lever != null)
-        {
-            Lever.SetPosition(new Vector2(0.0f, Value));
-        }
+        Lever.SetPosition(new Vector2(0.0f, Value));
     }
 }
