@@ -59,6 +59,8 @@ public class GameManager : MonoBehaviour
         else
         {
             Time.timeScale = TimeScalePrePause;
+            // Double speed toggled during the pause takes effect now that time runs again.
+            FlightManager.Instance.UpdateTimescaleDoubleSpeed();
         }
 
         IsPaused = Pause;

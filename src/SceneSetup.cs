@@ -17,9 +17,13 @@ public static class SceneSetup
     static GameObject Make(string Name, GameObject Parent)
     {
         GameObject Obj = new GameObject(Name);
-        // Parented before any component is added, so nothing wakes under an inactive root.
+        // Parented before any component is added, so nothing wakes under an inactive root; it
+        // starts at its parent's position.
         if (Parent != null)
+        {
             Obj.transform.parent = Parent.transform;
+            Obj.transform.localPosition = Vector3.zero;
+        }
         return Obj;
     }
 
