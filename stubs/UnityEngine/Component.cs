@@ -64,12 +64,6 @@ public class Transform : Component
         set { localEulerAngles = up is null ? value.eulerAngles : value.eulerAngles - up.Angles; }
     }
 
-    public Quaternion localRotation
-    {
-        get { return Quaternion.Euler(localEulerAngles.x, localEulerAngles.y, localEulerAngles.z); }
-        set { localEulerAngles = value.eulerAngles; }
-    }
-
     // Setting the parent keeps the world position and angles, as in Unity.
     public Transform parent
     {

@@ -61,7 +61,7 @@ public static class PlayerPrefs
                 {
                     string[] p = line.Split('\t');
                     string v = JsonSerializer.Deserialize<string>(p[2]);
-                    data[JsonSerializer.Deserialize<string>(p[1])] = p[0] == "i" ? int.Parse(v, CultureInfo.InvariantCulture) : p[0] == "f" ? float.Parse(v, CultureInfo.InvariantCulture) : (object)v;
+                    data[JsonSerializer.Deserialize<string>(p[1])] = p[0] == "i" ? int.Parse(v, CultureInfo.InvariantCulture) : (object)float.Parse(v, CultureInfo.InvariantCulture);
                 }
             }
             return data;
@@ -70,17 +70,15 @@ public static class PlayerPrefs
 
     public static int GetInt(string key, int defaultValue = 0) => Data.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
     public static float GetFloat(string key, float defaultValue = 0f) => Data.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-    public static string GetString(string key, string defaultValue = "") => Data.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
     public static void SetInt(string key, int value) => Data[key] = value;
     public static void SetFloat(string key, float value) => Data[key] = value;
-    public static void SetString(string key, string value) => Data[key] = value;
 
     public static void Save()
     {
         var text = new StringBuilder();
         foreach (KeyValuePair<string, object> e in Data)
         {
-            string type = e.Value is int ? "i" : e.Value is float ? "f" : "s";
+            string type = e.Value is int ? "i" : "f";
             string value = Convert.ToString(e.Value, CultureInfo.InvariantCulture);
             text.Append(type + "\t" + JsonSerializer.Serialize(e.Key) + "\t" + JsonSerializer.Serialize(value) + "\n");
         }
