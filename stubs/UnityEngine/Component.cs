@@ -6,31 +6,31 @@ namespace UnityEngine;
 
 public class Component : Object
 {
-    internal GameObject go;
+    internal GameObject Owner;
 
-    public GameObject gameObject => go;
+    public GameObject gameObject => Owner;
 
-    public Transform transform => go.transform;
+    public Transform transform => Owner.transform;
 
     public T GetComponent<T>()
     {
-        return go.GetComponent<T>();
+        return Owner.GetComponent<T>();
     }
 }
 
 public class Behaviour : Component
 {
-    internal bool on = true;
+    internal bool IsBehaviourEnabled = true;
 
     public bool enabled
     {
-        get { return on; }
+        get { return IsBehaviourEnabled; }
         set
         {
-            if (on != value)
+            if (IsBehaviourEnabled != value)
             {
-                on = value;
-                (this as MonoBehaviour)?.Sync();
+                IsBehaviourEnabled = value;
+                (this as MonoBehaviour)?.SyncActivation();
             }
         }
     }
@@ -41,8 +41,8 @@ public class Behaviour : Component
 // angles + local angles. A parent's rotation and scale do not move its children.
 public class Transform : Component
 {
-    internal Transform up;
-    internal List<Transform> kids = new List<Transform>();
+    internal Transform ParentTransform;
+    internal List<Transform> Children = new List<Transform>();
 
     public Vector3 localPosition { get; set; }
 
@@ -50,48 +50,48 @@ public class Transform : Component
 
     public Vector3 localScale { get; set; } = Vector3.one;
 
-    Vector3 Angles => up is null ? localEulerAngles : up.Angles + localEulerAngles;
+    Vector3 WorldAngles => ParentTransform is null ? localEulerAngles : ParentTransform.WorldAngles + localEulerAngles;
 
     public Vector3 position
     {
-        get { return up is null ? localPosition : up.position + localPosition; }
-        set { localPosition = up is null ? value : value - up.position; }
+        get { return ParentTransform is null ? localPosition : ParentTransform.position + localPosition; }
+        set { localPosition = ParentTransform is null ? value : value - ParentTransform.position; }
     }
 
     public Quaternion rotation
     {
-        get { return Quaternion.Euler(Angles.x, Angles.y, Angles.z); }
-        set { localEulerAngles = up is null ? value.eulerAngles : value.eulerAngles - up.Angles; }
+        get { return Quaternion.Euler(WorldAngles.x, WorldAngles.y, WorldAngles.z); }
+        set { localEulerAngles = ParentTransform is null ? value.eulerAngles : value.eulerAngles - ParentTransform.WorldAngles; }
     }
 
     // Setting the parent keeps the world position and angles, as in Unity.
     public Transform parent
     {
-        get { return up; }
+        get { return ParentTransform; }
         set
         {
-            if (ReferenceEquals(value, up))
+            if (ReferenceEquals(value, ParentTransform))
             {
                 return;
             }
-            bool was = go.activeInHierarchy;
-            Vector3 p = position, e = Angles;
-            up?.kids.Remove(this);
-            up = value ? value : null;
-            up?.kids.Add(this);
-            position = p;
-            localEulerAngles = up is null ? e : e - up.Angles;
-            if (was != go.activeInHierarchy)
+            bool WasActive = Owner.activeInHierarchy;
+            Vector3 WorldPosition = position, OldWorldAngles = WorldAngles;
+            ParentTransform?.Children.Remove(this);
+            ParentTransform = value ? value : null;
+            ParentTransform?.Children.Add(this);
+            position = WorldPosition;
+            localEulerAngles = ParentTransform is null ? OldWorldAngles : OldWorldAngles - ParentTransform.WorldAngles;
+            if (WasActive != Owner.activeInHierarchy)
             {
-                GameObject.Refresh(go);
+                GameObject.RefreshHierarchy(Owner);
             }
         }
     }
 
-    public int childCount => kids.Count;
+    public int childCount => Children.Count;
 
     public Transform GetChild(int index)
     {
-        return kids[index];
+        return Children[index];
     }
 }

@@ -8,55 +8,55 @@ namespace UnityEngine;
 
 public class GameObject : Object
 {
-    internal List<Component> comps = new List<Component>();
-    internal bool self = true;
-    internal bool keep;
+    internal List<Component> Components = new List<Component>();
+    internal bool IsActiveSelf = true;
+    internal bool IsKeptOnLoad;
     public int layer;
 
     public GameObject(string name)
     {
-        nm = name;
+        ObjectName = name;
         transform = new Transform();
-        transform.go = this;
-        comps.Add(transform);
-        EngineHost.all.Add(this);
+        transform.Owner = this;
+        Components.Add(transform);
+        EngineHost.AllObjects.Add(this);
     }
 
     public Transform transform { get; }
 
-    public bool activeSelf => self;
+    public bool activeSelf => IsActiveSelf;
 
-    public bool activeInHierarchy => self && Alive && (transform.up is null || transform.up.go.activeInHierarchy);
+    public bool activeInHierarchy => IsActiveSelf && IsAlive && (transform.ParentTransform is null || transform.ParentTransform.Owner.activeInHierarchy);
 
     public T AddComponent<T>() where T : Component
     {
-        T c = (T)Attach(typeof(T));
+        T Added = (T)AttachComponent(typeof(T));
         if (activeInHierarchy)
         {
-            (c as MonoBehaviour)?.Sync();
+            (Added as MonoBehaviour)?.SyncActivation();
         }
-        return c;
+        return Added;
     }
 
-    internal Component Attach(Type type)
+    internal Component AttachComponent(Type ComponentType)
     {
-        Component c = (Component)Activator.CreateInstance(type, true);
-        c.go = this;
-        comps.Add(c);
-        if (c is MonoBehaviour m)
+        Component Comp = (Component)Activator.CreateInstance(ComponentType, true);
+        Comp.Owner = this;
+        Components.Add(Comp);
+        if (Comp is MonoBehaviour Script)
         {
-            EngineHost.mbs.Add(m);
+            EngineHost.Behaviours.Add(Script);
         }
-        return c;
+        return Comp;
     }
 
     public T GetComponent<T>()
     {
-        foreach (Component c in comps)
+        foreach (Component Comp in Components)
         {
-            if (c is T t)
+            if (Comp is T Match)
             {
-                return t;
+                return Match;
             }
         }
         return default;
@@ -64,71 +64,71 @@ public class GameObject : Object
 
     public void SetActive(bool value)
     {
-        if (self == value)
+        if (IsActiveSelf == value)
         {
             return;
         }
-        bool was = activeInHierarchy;
-        self = value;
-        if (was != activeInHierarchy)
+        bool WasActive = activeInHierarchy;
+        IsActiveSelf = value;
+        if (WasActive != activeInHierarchy)
         {
-            Refresh(this);
+            RefreshHierarchy(this);
         }
     }
 
     // Brings every behaviour in the hierarchy in line with its activation state.
-    internal static void Refresh(GameObject g)
+    internal static void RefreshHierarchy(GameObject Obj)
     {
-        foreach (Component c in g.comps.ToArray())
+        foreach (Component Comp in Obj.Components.ToArray())
         {
-            (c as MonoBehaviour)?.Sync();
+            (Comp as MonoBehaviour)?.SyncActivation();
         }
-        foreach (Transform k in g.transform.kids.ToArray())
+        foreach (Transform Child in Obj.transform.Children.ToArray())
         {
-            Refresh(k.go);
+            RefreshHierarchy(Child.Owner);
         }
     }
 
-    internal void Kill()
+    internal void DestroyHierarchy()
     {
-        var sub = new List<GameObject>();
-        Collect(sub);
-        foreach (GameObject g in sub)
+        var Hierarchy = new List<GameObject>();
+        CollectHierarchy(Hierarchy);
+        foreach (GameObject Obj in Hierarchy)
         {
-            foreach (Component c in g.comps.ToArray())
+            foreach (Component Comp in Obj.Components.ToArray())
             {
-                (c as MonoBehaviour)?.Off();
+                (Comp as MonoBehaviour)?.DisableForDestroy();
             }
         }
-        transform.up?.kids.Remove(transform);
-        transform.up = null;
-        foreach (GameObject g in sub)
+        transform.ParentTransform?.Children.Remove(transform);
+        transform.ParentTransform = null;
+        foreach (GameObject Obj in Hierarchy)
         {
-            g.dead = true;
-            foreach (Component c in g.comps)
+            Obj.IsDestroyed = true;
+            foreach (Component Comp in Obj.Components)
             {
-                c.dead = true;
+                Comp.IsDestroyed = true;
             }
         }
-        EngineHost.all.RemoveAll(x => x.dead);
+        EngineHost.AllObjects.RemoveAll(CurObj => CurObj.IsDestroyed);
     }
 
-    void Collect(List<GameObject> sub)
+    void CollectHierarchy(List<GameObject> Hierarchy)
     {
-        sub.Add(this);
-        foreach (Transform k in transform.kids)
+        Hierarchy.Add(this);
+        foreach (Transform Child in transform.Children)
         {
-            k.go.Collect(sub);
+            Child.Owner.CollectHierarchy(Hierarchy);
         }
     }
 
     public static GameObject Find(string name)
     {
-        foreach (GameObject g in EngineHost.all)
+        foreach (GameObject Obj in EngineHost.AllObjects)
         {
-            if (g.nm == name && g.activeInHierarchy)
+            if (Obj.ObjectName == name && Obj.activeInHierarchy)
             {
-                return g;
+                return Obj;
             }
         }
         return null;
@@ -136,79 +136,79 @@ public class GameObject : Object
 
     public void SendMessage(string methodName)
     {
-        Send(methodName, false, null);
+        DeliverMessage(methodName, false, null);
     }
 
     public void SendMessage(string methodName, object value)
     {
-        Send(methodName, true, value);
+        DeliverMessage(methodName, true, value);
     }
 
-    void Send(string methodName, bool hasValue, object value)
+    void DeliverMessage(string MethodName, bool HasValue, object Value)
     {
         if (!activeInHierarchy)
         {
             return;
         }
-        bool received = false;
-        foreach (Component c in comps.ToArray())
+        bool WasReceived = false;
+        foreach (Component Comp in Components.ToArray())
         {
-            MethodInfo m = c is MonoBehaviour ? Receiver(c.GetType(), methodName, hasValue, value) : null;
-            if (m == null)
+            MethodInfo Method = Comp is MonoBehaviour ? FindReceiver(Comp.GetType(), MethodName, HasValue, Value) : null;
+            if (Method == null)
             {
                 continue;
             }
             // Parameters left null take their type's default when invoked.
-            ParameterInfo[] p = m.GetParameters();
-            object[] args = new object[p.Length];
-            for (int i = 0; i < p.Length; i++)
+            ParameterInfo[] Params = Method.GetParameters();
+            object[] Args = new object[Params.Length];
+            for (int Index = 0; Index < Params.Length; Index++)
             {
-                args[i] = i == 0 && hasValue ? value : p[i].HasDefaultValue ? p[i].DefaultValue : null;
+                Args[Index] = Index == 0 && HasValue ? Value : Params[Index].HasDefaultValue ? Params[Index].DefaultValue : null;
             }
-            received = true;
-            m.Invoke(c, BindingFlags.DoNotWrapExceptions, null, args, null);
+            WasReceived = true;
+            Method.Invoke(Comp, BindingFlags.DoNotWrapExceptions, null, Args, null);
         }
-        if (!received)
+        if (!WasReceived)
         {
-            Debug.LogError("SendMessage " + methodName + " has no receiver!");
+            Debug.LogError("SendMessage " + MethodName + " has no receiver!");
         }
     }
 
     // Prefers an overload whose first parameter takes the value (or none when no value is sent).
-    static MethodInfo Receiver(Type type, string methodName, bool hasValue, object value)
+    static MethodInfo FindReceiver(Type ReceiverType, string MethodName, bool HasValue, object Value)
     {
-        MethodInfo best = null;
-        int bestScore = 0;
-        for (Type t = type; t != null; t = t.BaseType)
+        MethodInfo BestMethod = null;
+        int BestScore = 0;
+        for (Type CurType = ReceiverType; CurType != null; CurType = CurType.BaseType)
         {
-            foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            foreach (MethodInfo Method in CurType.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (m.Name != methodName || m.ContainsGenericParameters)
+                if (Method.Name != MethodName || Method.ContainsGenericParameters)
                 {
                     continue;
                 }
-                ParameterInfo[] p = m.GetParameters();
-                int score;
-                if (p.Length == 0)
+                ParameterInfo[] Params = Method.GetParameters();
+                int Score;
+                if (Params.Length == 0)
                 {
-                    score = hasValue ? 1 : 3;
+                    Score = HasValue ? 1 : 3;
                 }
-                else if (!hasValue)
+                else if (!HasValue)
                 {
-                    score = 2;
+                    Score = 2;
                 }
                 else
                 {
-                    Type first = p[0].ParameterType;
-                    score = (value == null ? !first.IsValueType : first.IsInstanceOfType(value)) ? 3 : 0;
+                    Type FirstParamType = Params[0].ParameterType;
+                    Score = (Value == null ? !FirstParamType.IsValueType : FirstParamType.IsInstanceOfType(Value)) ? 3 : 0;
                 }
-                if (score > bestScore)
+                if (Score > BestScore)
                 {
-                    best = m;
-                    bestScore = score;
+                    BestMethod = Method;
+                    BestScore = Score;
                 }
             }
         }
-        return best;
+        return BestMethod;
     }
 }

@@ -8,169 +8,169 @@ namespace UnityEngine;
 // Not part of Unity's API: the calls this stand-in offers to the program hosting it.
 public static class EngineHost
 {
-    internal static int gen, frame;
-    internal static bool inFrame;
-    internal static List<GameObject> all = new List<GameObject>();
-    internal static List<MonoBehaviour> mbs = new List<MonoBehaviour>();
-    internal static List<Coroutine> routines = new List<Coroutine>();
-    internal static List<Object> doomed = new List<Object>();
-    internal static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-    internal static List<AsyncOperation> loads = new List<AsyncOperation>();
+    internal static int Generation, FrameCount;
+    internal static bool IsInFrame;
+    internal static List<GameObject> AllObjects = new List<GameObject>();
+    internal static List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
+    internal static List<Coroutine> Coroutines = new List<Coroutine>();
+    internal static List<Object> PendingDestroys = new List<Object>();
+    internal static Dictionary<string, Action> SceneBuilders = new Dictionary<string, Action>();
+    internal static List<AsyncOperation> PendingLoads = new List<AsyncOperation>();
 
     // Unscaled seconds per frame.
     public static float FrameTime { get; set; } = 1f / 30f;
 
     // Every live GameObject, active or not, in creation order.
-    public static IEnumerable<GameObject> Objects => all.ToArray();
+    public static IEnumerable<GameObject> Objects => AllObjects.ToArray();
 
-    public static void RegisterScene(string name, Action build) => scenes[name] = build;
+    public static void RegisterScene(string name, Action build) => SceneBuilders[name] = build;
 
-    public static void SetKeyUp(KeyCode key) => Input.ups.Add(key);
+    public static void SetKeyUp(KeyCode key) => Input.KeysUp.Add(key);
 
-    public static void SetAxis(string axisName, float value) => Input.axes[axisName] = value;
+    public static void SetAxis(string axisName, float value) => Input.Axes[axisName] = value;
 
     public static void SetAcceleration(Vector3 acceleration) => Input.acceleration = acceleration;
 
     // Runs one frame. Exceptions from scripts propagate to the caller.
     public static void Step()
     {
-        frame++;
+        FrameCount++;
         Time.unscaledDeltaTime = FrameTime;
         Time.deltaTime = FrameTime * Time.timeScale;
-        mbs.RemoveAll(m => !m);
-        inFrame = true;
+        Behaviours.RemoveAll(Script => !Script);
+        IsInFrame = true;
         try
         {
-            foreach (MonoBehaviour m in mbs.ToArray())
+            foreach (MonoBehaviour Script in Behaviours.ToArray())
             {
-                if (m.live && !m.started)
+                if (Script.IsLive && !Script.HasStarted)
                 {
-                    m.started = true;
-                    m.Call("Start");
+                    Script.HasStarted = true;
+                    Script.CallMessage("Start");
                 }
             }
-            Each("Update");
-            Resume(false);
-            Each("LateUpdate");
-            Resume(true);
+            CallOnStartedBehaviours("Update");
+            ResumeCoroutines(false);
+            CallOnStartedBehaviours("LateUpdate");
+            ResumeCoroutines(true);
         }
         finally
         {
-            inFrame = false;
+            IsInFrame = false;
         }
-        while (doomed.Count > 0)
+        while (PendingDestroys.Count > 0)
         {
-            Object o = doomed[0];
-            doomed.RemoveAt(0);
-            Object.Kill(o);
+            Object Doomed = PendingDestroys[0];
+            PendingDestroys.RemoveAt(0);
+            Object.DestroyNow(Doomed);
         }
-        if (loads.Count > 0)
+        if (PendingLoads.Count > 0)
         {
-            AsyncOperation op = loads[0];
-            if (++op.steps < 10)
+            AsyncOperation Operation = PendingLoads[0];
+            if (++Operation.StepsTaken < 10)
             {
-                op.progress = op.steps / 10f;
+                Operation.progress = Operation.StepsTaken / 10f;
             }
             else
             {
-                loads.RemoveAt(0);
-                Load(op.scene);
-                op.progress = 1f;
-                op.isDone = true;
+                PendingLoads.RemoveAt(0);
+                LoadScene(Operation.SceneName);
+                Operation.progress = 1f;
+                Operation.isDone = true;
             }
         }
-        Input.ups.Clear();
+        Input.KeysUp.Clear();
     }
 
-    static void Each(string message)
+    static void CallOnStartedBehaviours(string Message)
     {
-        foreach (MonoBehaviour m in mbs.ToArray())
+        foreach (MonoBehaviour Script in Behaviours.ToArray())
         {
-            if (m.live && m.started)
+            if (Script.IsLive && Script.HasStarted)
             {
-                m.Call(message);
+                Script.CallMessage(Message);
             }
         }
     }
 
-    static void Resume(bool endOfFrame)
+    static void ResumeCoroutines(bool IsEndOfFrame)
     {
-        foreach (Coroutine c in routines.ToArray())
+        foreach (Coroutine CurCoroutine in Coroutines.ToArray())
         {
-            if (c.dead || c.frame >= frame || (c.wait == 2) != endOfFrame)
+            if (CurCoroutine.IsFinished || CurCoroutine.LastYieldFrame >= FrameCount || (CurCoroutine.WaitKind == 2) != IsEndOfFrame)
             {
                 continue;
             }
-            if (c.wait == 1 && (c.left -= Time.deltaTime) > 0)
+            if (CurCoroutine.WaitKind == 1 && (CurCoroutine.SecondsLeft -= Time.deltaTime) > 0)
             {
                 continue;
             }
-            Advance(c);
+            AdvanceCoroutine(CurCoroutine);
         }
-        routines.RemoveAll(c => c.dead);
+        Coroutines.RemoveAll(CurCoroutine => CurCoroutine.IsFinished);
     }
 
-    internal static void Advance(Coroutine c)
+    internal static void AdvanceCoroutine(Coroutine CurCoroutine)
     {
-        bool more;
+        bool HasMore;
         try
         {
-            more = c.routine.MoveNext();
+            HasMore = CurCoroutine.Routine.MoveNext();
         }
         catch
         {
-            c.dead = true;
+            CurCoroutine.IsFinished = true;
             throw;
         }
-        if (!more)
+        if (!HasMore)
         {
-            c.dead = true;
+            CurCoroutine.IsFinished = true;
             return;
         }
-        object y = c.routine.Current;
-        c.frame = frame;
-        c.wait = y is WaitForSeconds ? 1 : y is WaitForEndOfFrame ? 2 : 0;
-        c.left = y is WaitForSeconds w ? w.seconds : 0;
+        object Yielded = CurCoroutine.Routine.Current;
+        CurCoroutine.LastYieldFrame = FrameCount;
+        CurCoroutine.WaitKind = Yielded is WaitForSeconds ? 1 : Yielded is WaitForEndOfFrame ? 2 : 0;
+        CurCoroutine.SecondsLeft = Yielded is WaitForSeconds Wait ? Wait.Seconds : 0;
     }
 
-    internal static void Stop(MonoBehaviour owner)
+    internal static void StopCoroutines(MonoBehaviour Owner)
     {
-        foreach (Coroutine c in routines)
+        foreach (Coroutine CurCoroutine in Coroutines)
         {
-            if (ReferenceEquals(c.owner, owner))
+            if (ReferenceEquals(CurCoroutine.Owner, Owner))
             {
-                c.dead = true;
+                CurCoroutine.IsFinished = true;
             }
         }
     }
 
     // Destroys every root not marked DontDestroyOnLoad, then builds the scene.
-    internal static void Load(string name)
+    internal static void LoadScene(string SceneName)
     {
-        foreach (GameObject g in all.ToArray())
+        foreach (GameObject Obj in AllObjects.ToArray())
         {
-            if (g && !g.keep && g.transform.up is null)
+            if (Obj && !Obj.IsKeptOnLoad && Obj.transform.ParentTransform is null)
             {
-                Object.Kill(g);
+                Object.DestroyNow(Obj);
             }
         }
-        scenes[name]();
+        SceneBuilders[SceneName]();
     }
 
     public static void Reset()
     {
-        gen++;
-        frame = 0;
-        inFrame = false;
-        all.Clear();
-        mbs.Clear();
-        routines.Clear();
-        doomed.Clear();
-        scenes.Clear();
-        loads.Clear();
+        Generation++;
+        FrameCount = 0;
+        IsInFrame = false;
+        AllObjects.Clear();
+        Behaviours.Clear();
+        Coroutines.Clear();
+        PendingDestroys.Clear();
+        SceneBuilders.Clear();
+        PendingLoads.Clear();
         FrameTime = 1f / 30f;
-        Input.axes.Clear();
-        Input.ups.Clear();
+        Input.Axes.Clear();
+        Input.KeysUp.Clear();
         Input.acceleration = Vector3.zero;
         Physics.gravity = new Vector3(0f, -9.81f, 0f);
         Time.deltaTime = 0f;
@@ -178,7 +178,7 @@ public static class EngineHost
         Time.timeScale = 1f;
         RenderSettings.skybox = null;
         Application.backgroundLoadingPriority = ThreadPriority.BelowNormal;
-        Random.rng = new System.Random(Random.Seed);
+        Random.Generator = new System.Random(Random.Seed);
         PlayerPrefs.Clear();
     }
 }

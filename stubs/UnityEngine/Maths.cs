@@ -131,16 +131,16 @@ public static class Mathf
 public static class Random
 {
     internal const int Seed = 12345;
-    internal static System.Random rng = new System.Random(Seed);
+    internal static System.Random Generator = new System.Random(Seed);
 
     public static int Range(int minInclusive, int maxExclusive)
     {
-        return minInclusive < maxExclusive ? rng.Next(minInclusive, maxExclusive) : minInclusive;
+        return minInclusive < maxExclusive ? Generator.Next(minInclusive, maxExclusive) : minInclusive;
     }
 
     // Next() lies in 0..int.MaxValue-1, so the maximum can be reached.
     public static float Range(float minInclusive, float maxInclusive)
     {
-        return minInclusive + (float)(rng.Next() / (double)(int.MaxValue - 1)) * (maxInclusive - minInclusive);
+        return minInclusive + (float)(Generator.Next() / (double)(int.MaxValue - 1)) * (maxInclusive - minInclusive);
     }
 }

@@ -31,16 +31,16 @@ public enum KeyCode
 // Values are set by EngineHost for the coming frame.
 public static class Input
 {
-    internal static Dictionary<string, float> axes = new Dictionary<string, float>();
-    internal static HashSet<KeyCode> ups = new HashSet<KeyCode>();
+    internal static Dictionary<string, float> Axes = new Dictionary<string, float>();
+    internal static HashSet<KeyCode> KeysUp = new HashSet<KeyCode>();
 
     public static Vector3 acceleration { get; internal set; }
 
-    public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;
+    public static float GetAxis(string axisName) => Axes.TryGetValue(axisName, out float AxisValue) ? AxisValue : 0f;
 
     public static float GetAxisRaw(string axisName) => GetAxis(axisName);
 
-    public static bool GetKeyUp(KeyCode key) => ups.Contains(key);
+    public static bool GetKeyUp(KeyCode key) => KeysUp.Contains(key);
 }
 
 // Kept in PlayerPrefs.txt in the working folder, one "type TAB key TAB value" line per entry
@@ -48,46 +48,46 @@ public static class Input
 public static class PlayerPrefs
 {
     const string FileName = "PlayerPrefs.txt";
-    static Dictionary<string, object> data;
+    static Dictionary<string, object> Values;
 
     static Dictionary<string, object> Data
     {
         get
         {
-            if (data == null)
+            if (Values == null)
             {
-                data = new Dictionary<string, object>();
-                foreach (string line in File.Exists(FileName) ? File.ReadAllLines(FileName) : new string[0])
+                Values = new Dictionary<string, object>();
+                foreach (string Line in File.Exists(FileName) ? File.ReadAllLines(FileName) : new string[0])
                 {
-                    string[] p = line.Split('\t');
-                    string v = JsonSerializer.Deserialize<string>(p[2]);
-                    data[JsonSerializer.Deserialize<string>(p[1])] = p[0] == "i" ? int.Parse(v, CultureInfo.InvariantCulture) : (object)float.Parse(v, CultureInfo.InvariantCulture);
+                    string[] Parts = Line.Split('\t');
+                    string ValueText = JsonSerializer.Deserialize<string>(Parts[2]);
+                    Values[JsonSerializer.Deserialize<string>(Parts[1])] = Parts[0] == "i" ? int.Parse(ValueText, CultureInfo.InvariantCulture) : (object)float.Parse(ValueText, CultureInfo.InvariantCulture);
                 }
             }
-            return data;
+            return Values;
         }
     }
 
-    public static int GetInt(string key, int defaultValue = 0) => Data.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-    public static float GetFloat(string key, float defaultValue = 0f) => Data.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
+    public static int GetInt(string key, int defaultValue = 0) => Data.TryGetValue(key, out object Stored) && Stored is int IntValue ? IntValue : defaultValue;
+    public static float GetFloat(string key, float defaultValue = 0f) => Data.TryGetValue(key, out object Stored) && Stored is float FloatValue ? FloatValue : defaultValue;
     public static void SetInt(string key, int value) => Data[key] = value;
     public static void SetFloat(string key, float value) => Data[key] = value;
 
     public static void Save()
     {
-        var text = new StringBuilder();
-        foreach (KeyValuePair<string, object> e in Data)
+        var Contents = new StringBuilder();
+        foreach (KeyValuePair<string, object> Entry in Data)
         {
-            string type = e.Value is int ? "i" : "f";
-            string value = Convert.ToString(e.Value, CultureInfo.InvariantCulture);
-            text.Append(type + "\t" + JsonSerializer.Serialize(e.Key) + "\t" + JsonSerializer.Serialize(value) + "\n");
+            string TypeTag = Entry.Value is int ? "i" : "f";
+            string ValueText = Convert.ToString(Entry.Value, CultureInfo.InvariantCulture);
+            Contents.Append(TypeTag + "\t" + JsonSerializer.Serialize(Entry.Key) + "\t" + JsonSerializer.Serialize(ValueText) + "\n");
         }
-        File.WriteAllText(FileName, text.ToString());
+        File.WriteAllText(FileName, Contents.ToString());
     }
 
     internal static void Clear()
     {
-        data = null;
+        Values = null;
         File.Delete(FileName);
     }
 }
@@ -113,12 +113,12 @@ public static class Debug
 
 public sealed class AsyncOperation
 {
-    internal string scene;
-    internal int steps;
+    internal string SceneName;
+    internal int StepsTaken;
 
-    internal AsyncOperation(string scene)
+    internal AsyncOperation(string SceneName)
     {
-        this.scene = scene;
+        this.SceneName = SceneName;
     }
 
     public float progress { get; internal set; }

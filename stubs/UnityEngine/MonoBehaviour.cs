@@ -10,9 +10,9 @@ namespace UnityEngine;
 public class MonoBehaviour : Behaviour
 {
     // Reflection lookups per script type; holds no game state.
-    static readonly Dictionary<(Type, string), MethodInfo> found = new Dictionary<(Type, string), MethodInfo>();
+    static readonly Dictionary<(Type, string), MethodInfo> MessageCache = new Dictionary<(Type, string), MethodInfo>();
 
-    internal bool awoken, live, started;
+    internal bool HasAwoken, IsLive, HasStarted;
 
     // Runs the routine at once up to its first yield. Nested IEnumerator or Coroutine yields
     // are not followed: they wait one frame like yield return null.
@@ -23,92 +23,92 @@ public class MonoBehaviour : Behaviour
             Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
             return null;
         }
-        Coroutine c = new Coroutine(this, routine);
-        EngineHost.routines.Add(c);
-        EngineHost.Advance(c);
-        return c;
+        Coroutine Started = new Coroutine(this, routine);
+        EngineHost.Coroutines.Add(Started);
+        EngineHost.AdvanceCoroutine(Started);
+        return Started;
     }
 
     // Calls a lifecycle message (public or private, declared here or on a base type) if present.
-    internal void Call(string message)
+    internal void CallMessage(string Message)
     {
-        Type type = GetType();
-        if (!found.TryGetValue((type, message), out MethodInfo m))
+        Type ScriptType = GetType();
+        if (!MessageCache.TryGetValue((ScriptType, Message), out MethodInfo Method))
         {
-            for (Type t = type; m == null && t != typeof(MonoBehaviour); t = t.BaseType)
+            for (Type CurType = ScriptType; Method == null && CurType != typeof(MonoBehaviour); CurType = CurType.BaseType)
             {
-                m = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+                Method = CurType.GetMethod(Message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
             }
-            found[(type, message)] = m;
+            MessageCache[(ScriptType, Message)] = Method;
         }
-        m?.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null);
+        Method?.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null);
     }
 
     // Awake on first activation, then OnEnable/OnDisable whenever "enabled and active" changes.
-    internal void Sync()
+    internal void SyncActivation()
     {
         if (!this)
         {
             return;
         }
-        bool active = go.activeInHierarchy;
-        if (active && !awoken)
+        bool IsActive = Owner.activeInHierarchy;
+        if (IsActive && !HasAwoken)
         {
-            awoken = true;
-            Call("Awake");
-            active = go.activeInHierarchy;
+            HasAwoken = true;
+            CallMessage("Awake");
+            IsActive = Owner.activeInHierarchy;
         }
-        bool want = active && on && awoken;
-        if (want && !live)
+        bool ShouldBeLive = IsActive && IsBehaviourEnabled && HasAwoken;
+        if (ShouldBeLive && !IsLive)
         {
-            live = true;
-            Call("OnEnable");
+            IsLive = true;
+            CallMessage("OnEnable");
         }
-        else if (!want && live)
+        else if (!ShouldBeLive && IsLive)
         {
-            live = false;
-            Call("OnDisable");
+            IsLive = false;
+            CallMessage("OnDisable");
         }
-        if (!go.activeInHierarchy)
+        if (!Owner.activeInHierarchy)
         {
-            EngineHost.Stop(this);
+            EngineHost.StopCoroutines(this);
         }
     }
 
-    internal void Off()
+    internal void DisableForDestroy()
     {
-        if (live)
+        if (IsLive)
         {
-            live = false;
-            Call("OnDisable");
+            IsLive = false;
+            CallMessage("OnDisable");
         }
-        EngineHost.Stop(this);
+        EngineHost.StopCoroutines(this);
     }
 }
 
 public sealed class Coroutine
 {
-    internal MonoBehaviour owner;
-    internal IEnumerator routine;
-    internal int wait;      // 0: next frame, 1: seconds, 2: end of frame
-    internal double left;   // seconds still to wait
-    internal int frame;     // frame of the last yield; it never resumes in that same frame
-    internal bool dead;
+    internal MonoBehaviour Owner;
+    internal IEnumerator Routine;
+    internal int WaitKind;          // 0: next frame, 1: seconds, 2: end of frame
+    internal double SecondsLeft;    // seconds still to wait
+    internal int LastYieldFrame;    // frame of the last yield; it never resumes in that same frame
+    internal bool IsFinished;
 
-    internal Coroutine(MonoBehaviour owner, IEnumerator routine)
+    internal Coroutine(MonoBehaviour Owner, IEnumerator Routine)
     {
-        this.owner = owner;
-        this.routine = routine;
+        this.Owner = Owner;
+        this.Routine = Routine;
     }
 }
 
 public sealed class WaitForSeconds
 {
-    internal float seconds;
+    internal float Seconds;
 
     public WaitForSeconds(float seconds)
     {
-        this.seconds = seconds;
+        Seconds = seconds;
     }
 }
 

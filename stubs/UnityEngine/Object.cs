@@ -10,39 +10,39 @@ namespace UnityEngine;
 
 public class Object
 {
-    internal string nm = "";
-    internal bool dead;
+    internal string ObjectName = "";
+    internal bool IsDestroyed;
     // EngineHost.Reset bumps the generation, which kills every older object at once.
-    internal int gen = EngineHost.gen;
+    internal int Generation = EngineHost.Generation;
 
     public string name
     {
-        get { return this is Component c && c.go is not null ? c.go.nm : nm; }
+        get { return this is Component Comp && Comp.Owner is not null ? Comp.Owner.ObjectName : ObjectName; }
         set
         {
-            if (this is Component c && c.go is not null)
+            if (this is Component Comp && Comp.Owner is not null)
             {
-                c.go.nm = value;
+                Comp.Owner.ObjectName = value;
             }
             else
             {
-                nm = value;
+                ObjectName = value;
             }
         }
     }
 
-    internal bool Alive => !dead && gen == EngineHost.gen;
+    internal bool IsAlive => !IsDestroyed && Generation == EngineHost.Generation;
 
     public static implicit operator bool(Object exists)
     {
-        return exists is not null && exists.Alive;
+        return exists is not null && exists.IsAlive;
     }
 
     // As in Unity, a destroyed object is == null (and == any other destroyed object).
     public static bool operator ==(Object x, Object y)
     {
-        bool a = x, b = y;
-        return a && b ? ReferenceEquals(x, y) : a == b;
+        bool LeftExists = x, RightExists = y;
+        return LeftExists && RightExists ? ReferenceEquals(x, y) : LeftExists == RightExists;
     }
 
     public static bool operator !=(Object x, Object y)
@@ -52,104 +52,104 @@ public class Object
 
     public override bool Equals(object other)
     {
-        return other is Object o ? this == o : other == null && !this;
+        return other is Object OtherObject ? this == OtherObject : other == null && !this;
     }
 
     // All destroyed objects are equal, so they share one hash code.
     public override int GetHashCode()
     {
-        return Alive ? RuntimeHelpers.GetHashCode(this) : 0;
+        return IsAlive ? RuntimeHelpers.GetHashCode(this) : 0;
     }
 
     public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
     {
-        GameObject src = original as GameObject ?? ((Component)original).gameObject;
-        var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
-        var comps = new List<Component>();
-        GameObject root = Copy(src, null, map, comps);
-        root.nm = src.nm + "(Clone)";
-        root.transform.localPosition = position;
-        root.transform.localEulerAngles = rotation.eulerAngles;
-        foreach (Component c in comps)
+        GameObject Source = original as GameObject ?? ((Component)original).gameObject;
+        var CloneMap = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
+        var SourceComponents = new List<Component>();
+        GameObject CloneRoot = CopyHierarchy(Source, null, CloneMap, SourceComponents);
+        CloneRoot.ObjectName = Source.ObjectName + "(Clone)";
+        CloneRoot.transform.localPosition = position;
+        CloneRoot.transform.localEulerAngles = rotation.eulerAngles;
+        foreach (Component Comp in SourceComponents)
         {
-            CopyFields(c, (Component)map[c], map);
+            CopyFields(Comp, (Component)CloneMap[Comp], CloneMap);
         }
-        if (root.activeInHierarchy)
+        if (CloneRoot.activeInHierarchy)
         {
-            GameObject.Refresh(root);
+            GameObject.RefreshHierarchy(CloneRoot);
         }
-        return original is Component ? map[original] : root;
+        return original is Component ? CloneMap[original] : CloneRoot;
     }
 
     // Builds the clone hierarchy without running any script.
-    static GameObject Copy(GameObject s, Transform parent, Dictionary<Object, Object> map, List<Component> comps)
+    static GameObject CopyHierarchy(GameObject Source, Transform Parent, Dictionary<Object, Object> CloneMap, List<Component> SourceComponents)
     {
-        GameObject g = new GameObject(s.nm);
-        g.self = s.self;
-        g.layer = s.layer;
-        Transform t = g.transform, st = s.transform;
-        t.localPosition = st.localPosition;
-        t.localEulerAngles = st.localEulerAngles;
-        t.localScale = st.localScale;
-        if (parent is not null)
+        GameObject Clone = new GameObject(Source.ObjectName);
+        Clone.IsActiveSelf = Source.IsActiveSelf;
+        Clone.layer = Source.layer;
+        Transform CloneTransform = Clone.transform, SourceTransform = Source.transform;
+        CloneTransform.localPosition = SourceTransform.localPosition;
+        CloneTransform.localEulerAngles = SourceTransform.localEulerAngles;
+        CloneTransform.localScale = SourceTransform.localScale;
+        if (Parent is not null)
         {
-            t.up = parent;
-            parent.kids.Add(t);
+            CloneTransform.ParentTransform = Parent;
+            Parent.Children.Add(CloneTransform);
         }
-        map[s] = g;
-        map[st] = t;
-        foreach (Component c in s.comps)
+        CloneMap[Source] = Clone;
+        CloneMap[SourceTransform] = CloneTransform;
+        foreach (Component Comp in Source.Components)
         {
-            if (c is not Transform)
+            if (Comp is not Transform)
             {
-                map[c] = g.Attach(c.GetType());
-                comps.Add(c);
+                CloneMap[Comp] = Clone.AttachComponent(Comp.GetType());
+                SourceComponents.Add(Comp);
             }
         }
-        foreach (Transform k in st.kids)
+        foreach (Transform Child in SourceTransform.Children)
         {
-            Copy(k.go, t, map, comps);
+            CopyHierarchy(Child.Owner, CloneTransform, CloneMap, SourceComponents);
         }
-        return g;
+        return Clone;
     }
 
     // Engine types copy every field; script types (MonoBehaviour-derived) their public ones.
-    static void CopyFields(Component s, Component d, Dictionary<Object, Object> map)
+    static void CopyFields(Component Source, Component Destination, Dictionary<Object, Object> CloneMap)
     {
-        for (Type t = s.GetType(); t != typeof(Component); t = t.BaseType)
+        for (Type CurType = Source.GetType(); CurType != typeof(Component); CurType = CurType.BaseType)
         {
-            if (t == typeof(MonoBehaviour))
+            if (CurType == typeof(MonoBehaviour))
             {
                 continue;
             }
-            bool script = t.Assembly != typeof(Object).Assembly;
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            bool IsScriptType = CurType.Assembly != typeof(Object).Assembly;
+            foreach (FieldInfo Field in CurType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (!script || (f.IsPublic && !f.IsInitOnly))
+                if (!IsScriptType || (Field.IsPublic && !Field.IsInitOnly))
                 {
-                    f.SetValue(d, Remap(f.GetValue(s), map));
+                    Field.SetValue(Destination, Remap(Field.GetValue(Source), CloneMap));
                 }
             }
         }
     }
 
-    static object Remap(object v, Dictionary<Object, Object> map)
+    static object Remap(object Value, Dictionary<Object, Object> CloneMap)
     {
-        if (v is Object o && map.TryGetValue(o, out Object n))
+        if (Value is Object Original && CloneMap.TryGetValue(Original, out Object Replacement))
         {
-            return n;
+            return Replacement;
         }
-        Type t = v?.GetType();
-        if (t != null && t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+        Type ActualType = Value?.GetType();
+        if (ActualType != null && ActualType.IsGenericType && ActualType.GetGenericTypeDefinition() == typeof(List<>))
         {
-            IList list = (IList)Activator.CreateInstance(t);
-            foreach (object e in (IList)v)
+            IList RemappedList = (IList)Activator.CreateInstance(ActualType);
+            foreach (object Element in (IList)Value)
             {
-                list.Add(Remap(e, map));
+                RemappedList.Add(Remap(Element, CloneMap));
             }
-            return list;
+            return RemappedList;
         }
-        return v;
+        return Value;
     }
 
     // Deferred to the end of the frame when called during EngineHost.Step (as in Unity);
@@ -160,49 +160,49 @@ public class Object
         {
             return;
         }
-        if (EngineHost.inFrame)
+        if (EngineHost.IsInFrame)
         {
-            EngineHost.doomed.Add(obj);
+            EngineHost.PendingDestroys.Add(obj);
         }
         else
         {
-            Kill(obj);
+            DestroyNow(obj);
         }
     }
 
     public static void DestroyImmediate(Object obj)
     {
-        Kill(obj);
+        DestroyNow(obj);
     }
 
     public static void DontDestroyOnLoad(Object target)
     {
-        GameObject g = target as GameObject ?? (target as Component)?.gameObject;
-        if (g)
+        GameObject Obj = target as GameObject ?? (target as Component)?.gameObject;
+        if (Obj)
         {
-            g.keep = true;
+            Obj.IsKeptOnLoad = true;
         }
     }
 
-    internal static void Kill(Object obj)
+    internal static void DestroyNow(Object Target)
     {
-        if (!obj || obj is Transform)
+        if (!Target || Target is Transform)
         {
             return;
         }
-        if (obj is GameObject g)
+        if (Target is GameObject Obj)
         {
-            g.Kill();
+            Obj.DestroyHierarchy();
         }
-        else if (obj is Component c)
+        else if (Target is Component Comp)
         {
-            (c as MonoBehaviour)?.Off();
-            c.go.comps.Remove(c);
-            c.dead = true;
+            (Comp as MonoBehaviour)?.DisableForDestroy();
+            Comp.Owner.Components.Remove(Comp);
+            Comp.IsDestroyed = true;
         }
         else
         {
-            obj.dead = true;
+            Target.IsDestroyed = true;
         }
     }
 }

@@ -32,48 +32,48 @@ public static class Physics
     public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -5, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
     {
         hitInfo = default;
-        float best = float.PositiveInfinity;
-        Vector3 d = direction.normalized;
-        float[] o = { origin.x, origin.y, origin.z }, dir = { d.x, d.y, d.z };
-        foreach (BoxCollider b in Boxes(layerMask, queryTriggerInteraction))
+        float BestDistance = float.PositiveInfinity;
+        Vector3 RayDirection = direction.normalized;
+        float[] OriginAxes = { origin.x, origin.y, origin.z }, DirectionAxes = { RayDirection.x, RayDirection.y, RayDirection.z };
+        foreach (BoxCollider Box in CandidateBoxes(layerMask, queryTriggerInteraction))
         {
-            Vector3 c = b.transform.position + b.center, h = b.size / 2f;
-            float[] lo = { c.x - h.x, c.y - h.y, c.z - h.z }, hi = { c.x + h.x, c.y + h.y, c.z + h.z };
-            float near = float.NegativeInfinity, far = float.PositiveInfinity;
-            for (int i = 0; i < 3; i++)
+            Vector3 Center = Box.transform.position + Box.center, HalfSize = Box.size / 2f;
+            float[] Low = { Center.x - HalfSize.x, Center.y - HalfSize.y, Center.z - HalfSize.z }, High = { Center.x + HalfSize.x, Center.y + HalfSize.y, Center.z + HalfSize.z };
+            float NearDistance = float.NegativeInfinity, FarDistance = float.PositiveInfinity;
+            for (int Axis = 0; Axis < 3; Axis++)
             {
-                if (dir[i] == 0f)
+                if (DirectionAxes[Axis] == 0f)
                 {
-                    if (o[i] < lo[i] || o[i] > hi[i])
+                    if (OriginAxes[Axis] < Low[Axis] || OriginAxes[Axis] > High[Axis])
                     {
-                        near = float.PositiveInfinity;
+                        NearDistance = float.PositiveInfinity;
                     }
                     continue;
                 }
-                float t0 = (lo[i] - o[i]) / dir[i], t1 = (hi[i] - o[i]) / dir[i];
-                near = Math.Max(near, Math.Min(t0, t1));
-                far = Math.Min(far, Math.Max(t0, t1));
+                float LowDistance = (Low[Axis] - OriginAxes[Axis]) / DirectionAxes[Axis], HighDistance = (High[Axis] - OriginAxes[Axis]) / DirectionAxes[Axis];
+                NearDistance = Math.Max(NearDistance, Math.Min(LowDistance, HighDistance));
+                FarDistance = Math.Min(FarDistance, Math.Max(LowDistance, HighDistance));
             }
-            if (near >= 0f && near <= far && near <= maxDistance && near < best)
+            if (NearDistance >= 0f && NearDistance <= FarDistance && NearDistance <= maxDistance && NearDistance < BestDistance)
             {
-                best = near;
+                BestDistance = NearDistance;
             }
         }
-        if (best == float.PositiveInfinity)
+        if (BestDistance == float.PositiveInfinity)
         {
             return false;
         }
-        hitInfo.point = origin + d * best;
+        hitInfo.point = origin + RayDirection * BestDistance;
         return true;
     }
 
     public static bool CheckSphere(Vector3 position, float radius, int layerMask = -5, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
     {
-        foreach (BoxCollider b in Boxes(layerMask, queryTriggerInteraction))
+        foreach (BoxCollider Box in CandidateBoxes(layerMask, queryTriggerInteraction))
         {
-            Vector3 c = b.transform.position + b.center, h = b.size / 2f;
-            Vector3 near = new Vector3(Mathf.Clamp(position.x, c.x - h.x, c.x + h.x), Mathf.Clamp(position.y, c.y - h.y, c.y + h.y), Mathf.Clamp(position.z, c.z - h.z, c.z + h.z));
-            if ((near - position).magnitude <= radius)
+            Vector3 Center = Box.transform.position + Box.center, HalfSize = Box.size / 2f;
+            Vector3 Nearest = new Vector3(Mathf.Clamp(position.x, Center.x - HalfSize.x, Center.x + HalfSize.x), Mathf.Clamp(position.y, Center.y - HalfSize.y, Center.y + HalfSize.y), Mathf.Clamp(position.z, Center.z - HalfSize.z, Center.z + HalfSize.z));
+            if ((Nearest - position).magnitude <= radius)
             {
                 return true;
             }
@@ -81,24 +81,24 @@ public static class Physics
         return false;
     }
 
-    static List<BoxCollider> Boxes(int layerMask, QueryTriggerInteraction q)
+    static List<BoxCollider> CandidateBoxes(int Mask, QueryTriggerInteraction TriggerInteraction)
     {
-        var boxes = new List<BoxCollider>();
-        foreach (GameObject g in EngineHost.all)
+        var Boxes = new List<BoxCollider>();
+        foreach (GameObject Obj in EngineHost.AllObjects)
         {
-            if (!g.activeInHierarchy || (layerMask & (1 << g.layer)) == 0)
+            if (!Obj.activeInHierarchy || (Mask & (1 << Obj.layer)) == 0)
             {
                 continue;
             }
-            foreach (Component c in g.comps)
+            foreach (Component Comp in Obj.Components)
             {
-                if (c is BoxCollider b && b.enabled && !(b.isTrigger && q == QueryTriggerInteraction.Ignore))
+                if (Comp is BoxCollider Box && Box.enabled && !(Box.isTrigger && TriggerInteraction == QueryTriggerInteraction.Ignore))
                 {
-                    boxes.Add(b);
+                    Boxes.Add(Box);
                 }
             }
         }
-        return boxes;
+        return Boxes;
     }
 }
 

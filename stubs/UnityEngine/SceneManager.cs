@@ -6,31 +6,31 @@ public static class SceneManager
 {
     public static void LoadScene(string sceneName)
     {
-        if (Known(sceneName))
+        if (IsRegistered(sceneName))
         {
-            EngineHost.Load(sceneName);
+            EngineHost.LoadScene(sceneName);
         }
     }
 
     // Progress climbs 0.1 a frame up to 0.9; the frame after, the scene is built and isDone set.
     public static AsyncOperation LoadSceneAsync(string sceneName)
     {
-        if (!Known(sceneName))
+        if (!IsRegistered(sceneName))
         {
             return null;
         }
-        var op = new AsyncOperation(sceneName);
-        EngineHost.loads.Add(op);
-        return op;
+        var Operation = new AsyncOperation(sceneName);
+        EngineHost.PendingLoads.Add(Operation);
+        return Operation;
     }
 
-    static bool Known(string sceneName)
+    static bool IsRegistered(string SceneName)
     {
-        if (EngineHost.scenes.ContainsKey(sceneName))
+        if (EngineHost.SceneBuilders.ContainsKey(SceneName))
         {
             return true;
         }
-        Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been registered.");
+        Debug.LogError("Scene '" + SceneName + "' couldn't be loaded because it has not been registered.");
         return false;
     }
 }
