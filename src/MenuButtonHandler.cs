@@ -8,7 +8,9 @@ public class MenuButtonHandler : MonoBehaviour
 
     public void OnPress(bool IsDown)
     {
-        if (IsDown || SendAgainOnRelease)
+        // A failing state check keeps the button from acting; its ButtonStateHandler logs why.
+        ButtonStateHandler StateHandler = GetComponent<ButtonStateHandler>();
+        if ((IsDown || SendAgainOnRelease) && (StateHandler == null || StateHandler.UpdateButton()))
             Target.SendMessage(FunctionName);
     }
 }

@@ -179,11 +179,23 @@ public class MenuTests : GameTest
         UISprite Special = Get<UISprite>("SpecialButton");
         Assert.Equal(1.0f, Special.alpha);
 
-        FlightManager.Instance.IsControllable = false;
-        Menu.UpdateButtonStateHandlers();
+        // The checks are brought up to date by the press itself, and a failing one refuses it.
+        FlightManager.Instance.SetElectricState(false);
+        Find("SpecialButton").SendMessage("OnPress", true);
         Assert.Equal(0.3f, Special.alpha);
+        Assert.Contains("The electrics are off!", Log);
+        Assert.False(JeepDropManager.Instance.IsJeepDropping);
+
+        FlightManager.Instance.IsControllable = false;
         Find("SpecialButton").SendMessage("OnPress", true);
         Assert.Contains("The plane is not under control!", Log);
+        Assert.False(JeepDropManager.Instance.IsJeepDropping);
+
+        FlightManager.Instance.IsControllable = true;
+        FlightManager.Instance.SetElectricState(true);
+        Find("SpecialButton").SendMessage("OnPress", true);
+        Assert.Equal(1.0f, Special.alpha);
+        Assert.True(JeepDropManager.Instance.IsJeepDropping);
     }
 
     [Fact]
