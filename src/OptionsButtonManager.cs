@@ -29,10 +29,22 @@ public class OptionsButtonManager : MonoBehaviour
     {
         GameManager.QualityLevels SavedQuality = SaveDataManager.Instance.PlayerSettings.QualityLevel;
         SetButton((ButtonAction)((int)ButtonAction.QualityLow + (int)SavedQuality), true, true);
+
+        // Buttons that start off are dimmed as ToggleState dims them.
+        foreach (OptionHandlerGroups Group in OptionHandlerGroups)
+        {
+            foreach (OptionsButtonHandler Handler in Group.OptionButtonHandlers)
+                Handler.SetChildState(Handler.IsEnabled);
+        }
     }
 
     public bool SetButton(ButtonAction Action, bool State, bool IsInit)
     {
+        // While no control mode is chosen (as after a failed level), a control button still on
+        // from before picks its mode again.
+        if (Action >= ButtonAction.ControlJoystick && GameManager.Instance.ActiveControlMode == GameManager.ControlModes.None)
+            State = true;
+
         // Checked before anything changes: a one-active group always keeps one button on.
         if (!State)
         {
@@ -64,7 +76,8 @@ public class OptionsButtonManager : MonoBehaviour
         if (State)
             ApplyAction(Action, IsInit);
 
-        return ButtonChanged;
+        // A button turned on acts, even one that was on already.
+        return ButtonChanged || State;
     }
 
     private bool GroupHasAction(OptionHandlerGroups Group, ButtonAction Action)
@@ -85,11 +98,10 @@ public class OptionsButtonManager : MonoBehaviour
             case ButtonAction.QualityMid:
             case ButtonAction.QualityHigh:
                 {
-                    // At init the saved quality is only shown, not applied again.
-                    if (IsInit)
-                        break;
-
                     SaveDataManager.Instance.PlayerSettings.QualityLevel = (GameManager.QualityLevels)((int)Action - (int)ButtonAction.QualityLow);
+                    // At init the saved quality is applied, not saved again.
+                    if (!IsInit)
+                        SaveDataManager.Instance.SaveSingle(SaveDataManager.SaveDataTypes.SavedData_Settings);
                     FlightManager.Instance.QualitySettingsChanged();
                     break;
                 }

@@ -6,7 +6,8 @@ public class SaveDataManager : MonoBehaviour
 
     public enum SaveDataTypes
     {
-        SavedData_Analytics
+        SavedData_Analytics,
+        SavedData_Settings
     }
 
     [System.Serializable]
@@ -38,6 +39,7 @@ public class SaveDataManager : MonoBehaviour
         PlayerAnalytics.LastUsedPlaneID = PlayerPrefs.GetInt("LastUsedPlaneID", PlayerAnalytics.LastUsedPlaneID);
         PlayerAnalytics.TotalCrashes = PlayerPrefs.GetInt("TotalCrashes", PlayerAnalytics.TotalCrashes);
         PlayerAnalytics.TotalRingsCollected = PlayerPrefs.GetInt("TotalRingsCollected", PlayerAnalytics.TotalRingsCollected);
+        PlayerSettings.QualityLevel = (GameManager.QualityLevels)PlayerPrefs.GetInt("QualityLevel", (int)PlayerSettings.QualityLevel);
     }
 
     public void SaveSingle(SaveDataTypes DataType)
@@ -50,6 +52,10 @@ public class SaveDataManager : MonoBehaviour
                 PlayerPrefs.SetInt("LastUsedPlaneID", PlayerAnalytics.LastUsedPlaneID);
                 PlayerPrefs.SetInt("TotalCrashes", PlayerAnalytics.TotalCrashes);
                 PlayerPrefs.SetInt("TotalRingsCollected", PlayerAnalytics.TotalRingsCollected);
+                break;
+
+            case SaveDataTypes.SavedData_Settings:
+                PlayerPrefs.SetInt("QualityLevel", (int)PlayerSettings.QualityLevel);
                 break;
         }
 

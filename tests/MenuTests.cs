@@ -103,23 +103,34 @@ public class MenuTests : GameTest
     [Fact]
     public void Options()
     {
+        // Low is the saved quality at the first start: on, applied, and the off buttons dimmed.
         Camera MainCamera = Get<Camera>("MainCamera");
-        float DefaultRange = MainCamera.farClipPlane;
+        Assert.Equal(10000.0f, MainCamera.farClipPlane);
+        Assert.Equal(new[] { true, false, false }, QualityStates());
+        Assert.Equal(0.3f, Get<UILabel>("QualityMidLabel").alpha);
+        Assert.Equal(0.3f, Get<UILabel>("ControlJoystickLabel").alpha);
         Menu.OpenScreen(Screen.Options);
         Wait(0.3f);
-        // Low is the saved quality, so pressing it again is refused.
+        // Pressing the quality that is on is refused.
         Find("QualityLowButton").SendMessage("OnPress", true);
-        Assert.Equal(DefaultRange, MainCamera.farClipPlane);
         Assert.Equal(new[] { true, false, false }, QualityStates());
 
-        string[] Buttons = { "QualityMidButton", "QualityHighButton", "QualityLowButton" };
-        float[] Ranges = { 17500.0f, 50000.0f, 10000.0f };
+        string[] Buttons = { "QualityMidButton", "QualityLowButton", "QualityHighButton" };
+        float[] Ranges = { 17500.0f, 10000.0f, 50000.0f };
         for (int i = 0; i < 3; i++)
         {
             Find(Buttons[i]).SendMessage("OnPress", true);
             Assert.Equal(Ranges[i], MainCamera.farClipPlane);
-            Assert.Equal(new[] { i == 2, i == 0, i == 1 }, QualityStates());
+            Assert.Equal(new[] { i == 1, i == 0, i == 2 }, QualityStates());
         }
+
+        // The next start of the program reads the saved quality back.
+        SceneManager.LoadScene("scene_menu");
+        Wait(1.0f);
+        Assert.Equal(new[] { false, false, true }, QualityStates());
+        Assert.Equal(50000.0f, Get<Camera>("MainCamera").farClipPlane);
+        Assert.Equal(0.3f, Get<UILabel>("QualityLowLabel").alpha);
+        Assert.Equal(1.0f, Get<UILabel>("QualityHighLabel").alpha);
 
         StartMission();
         Assert.True(IsOpen(Screen.ControlSelection));

@@ -146,6 +146,14 @@ public class MissionTests : GameTest
         Assert.True(Find("Plane2").activeSelf);
         Assert.False(Find("Plane1").activeSelf);
 
+        // The joystick, still on from the failed level, is picked again.
+        Assert.True(IsOpen(Screens.ControlSelection));
+        Find("ControlJoystickButton").SendMessage("OnPress", true);
+        Wait(0.5f);
+        Assert.False(IsOpen(Screens.ControlSelection));
+        Assert.Equal(GameManager.ControlModes.Joystick, GameManager.Instance.ActiveControlMode);
+        Assert.True(Find("MessagePopup").activeSelf);
+
         List<GameObject> Rings = Level.CollectableRings.ToList();
         GameObject Jeep = JeepDropManager.Instance.ActiveJeepObject;
         Assert.Equal(100, Rings.Count);
