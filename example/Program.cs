@@ -158,7 +158,7 @@ public static class Program
 
     /// <summary>
     /// Reads or writes a field or property path such as SaveDataManager.PlayerAnalytics.TotalCrashes;
-    /// a number in the path indexes a list.
+    /// a number in the path indexes a list, a key's name a dictionary.
     /// </summary>
     static void Access(GameObject Obj, string Path, string NewValue)
     {
@@ -171,6 +171,12 @@ public static class Program
             if (int.TryParse(Parts[i], out Index))
             {
                 Owner = ((IList)Owner)[Index];
+                continue;
+            }
+            IDictionary Entries = Owner as IDictionary;
+            if (Entries != null)
+            {
+                Owner = Entries[Entries.Keys.Cast<object>().First(Key => Key.ToString() == Parts[i])];
                 continue;
             }
             FieldInfo Field = FindMember(Owner.GetType(), CurType => CurType.GetField(Parts[i], Members));

@@ -10,5 +10,26 @@ public class LandingZoneHandler : MonoBehaviour {
 	public void SetActiveState(bool IsActive) {
 		this.IsActive = IsActive;
 	}
+
+	// The RunwayPos is shown only while its runway is the destination.
+	void OnEnable() {
+		SetActiveState(true);
+	}
+
+	void OnDisable() {
+		SetActiveState(false);
+	}
+
+	void OnTriggerEnter(Collider Other) {
+		if(IsActive && PlaneManager.Instance.IsCurrentPlane(Other)) {
+			FlightManager.Instance.IsInLandingZone = true;
+		}
+	}
+
+	void OnTriggerExit(Collider Other) {
+		if(IsActive && PlaneManager.Instance.IsCurrentPlane(Other)) {
+			FlightManager.Instance.IsInLandingZone = false;
+		}
+	}
 	
 }

@@ -66,6 +66,11 @@ public class MinimapManager : MonoBehaviour
         {
             foreach (MarkerData CurMarker in TypeMarkers)
             {
+                if (CurMarker == null)
+                {
+                    continue;
+                }
+
                 if (!CurMarker.IsVisible)
                 {
                     CurMarker.State = MarkerStates.Hidden;
@@ -151,6 +156,15 @@ public class MinimapManager : MonoBehaviour
         if (CurMarker != null)
         {
             CurMarker.AlwaysVisible = AlwaysVisible;
+        }
+    }
+
+    // The marker's slot stays empty, so the others keep their IDs.
+    public void RemoveMarker(MarkerType Type, int ID)
+    {
+        if (GetMarker(Type, ID) != null)
+        {
+            GetMarkers(Type)[ID] = null;
         }
     }
 

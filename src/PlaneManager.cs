@@ -43,6 +43,14 @@ public class PlaneManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// True for the collider of the plane being flown, as the physics names it to a trigger.
+    /// </summary>
+    public bool IsCurrentPlane(Collider Other)
+    {
+        return CurrentPlane >= 0 && Other.gameObject == FlightManager.Instance.FlightHandlerList[CurrentPlane].gameObject;
+    }
+
     public void HideAllPlaneSelectPlanes()
     {
         foreach (FlightHandler CurHandler in FlightManager.Instance.FlightHandlerList)

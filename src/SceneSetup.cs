@@ -110,6 +110,7 @@ public static class SceneSetup
         GameObject JeepObject = Make<Rigidbody>("JeepObject", Prefabs).gameObject;
         JeepObject.AddComponent<JeepDropHandler>().SelfParachute = Make("JeepParachute", JeepObject);
         GameObject CollectableRing = Make<CollectableHandler>("CollectableRing", Prefabs).gameObject;
+        Box(CollectableRing, Vector3.zero, new Vector3(40.0f, 40.0f, 5.0f), true);
 
         // Screens, in ScreenNames order; Loading and Ingame have no tweens.
         MenuScreenManager Menu = Make<MenuScreenManager>("MenuScreenManager", Root);
@@ -169,6 +170,7 @@ public static class SceneSetup
             Runway.SpawnPosBkwd = MakeAt("SpawnPosBkwd" + i, Airport, Airport.transform.position + new Vector3(0.0f, 10.0f, 400.0f)).transform;
             Runway.SpawnPosBkwd.localEulerAngles = new Vector3(0.0f, 180.0f, 0.0f);
             Runway.RunwayPos = Make<LandingZoneHandler>("RunwayPos" + i, Airport).transform;
+            Box(Runway.RunwayPos.gameObject, new Vector3(0.0f, 10.0f, 0.0f), new Vector3(60.0f, 20.0f, 1000.0f), true);
             RunwayLightFlash Lights = Airport.AddComponent<RunwayLightFlash>();
             Lights.Lights = new List<LightHandler>();
             for (int j = 1; j <= 2; j++)
@@ -212,6 +214,7 @@ public static class SceneSetup
             Plane.SetActive(false);
             FlightHandler Handler = Plane.AddComponent<FlightHandler>();
             Handler.SelfRigidbody = Plane.AddComponent<Rigidbody>();
+            Box(Plane, Vector3.zero, new Vector3(15.0f, 4.0f, 12.0f), false);
             Handler.SelfPlanePartHandler = Plane.AddComponent<PlanePartHandler>();
             Handler.SelfPlanePartHandler.LandingGear = new List<GameObject> { Make("Plane" + i + "Gear", Plane) };
             Handler.EngineSound = Plane.AddComponent<AudioSource>();

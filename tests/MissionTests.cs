@@ -1,5 +1,7 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using Screens = MenuScreenManager.ScreenNames;
@@ -19,6 +21,11 @@ public class MissionTests : GameTest
     static AirportData Airport(int ID)
     {
         return Level.Levels[0].DestinationAirport[ID];
+    }
+
+    static LandingZoneHandler Zone(int ID)
+    {
+        return Airport(ID).Obj.GetComponent<RunwayData>().RunwayPos.GetComponent<LandingZoneHandler>();
     }
 
     static void AssertFailed(string Reason)
@@ -79,10 +86,23 @@ public class MissionTests : GameTest
         int OldDestination = Level.LastDestinationAirportID;
         Transform OldParent = Airport(OldDestination).Obj.transform.parent;
         float Time = TimerManager.Instance.TimeRemaining;
+        LandingZoneHandler Destination = Zone(OldDestination);
+        Collider PlaneCollider = CurrentPlane.GetComponent<Collider>();
+        Assert.True(Destination.IsActive);
+        Assert.False(Zone(Level.SelectedSpawnAirportID).IsActive);
 
-        // Set as the landing zone trigger and the wheels would; the gear is down from the spawn.
-        Flight.IsInLandingZone = true;
+        // On the ground with the gear down from the spawn; an inactive zone scores nothing.
         Flight.IsOnGround = true;
+        Destination.SetActiveState(false);
+        Destination.gameObject.SendMessage("OnTriggerEnter", PlaneCollider);
+        Frames(1);
+        Assert.Equal(0, Level.ActiveLevelStage);
+
+        Destination.SetActiveState(true);
+        Destination.gameObject.SendMessage("OnTriggerEnter", PlaneCollider);
+        Destination.gameObject.SendMessage("OnTriggerExit", PlaneCollider);
+        Assert.False(Flight.IsInLandingZone);
+        Destination.gameObject.SendMessage("OnTriggerEnter", PlaneCollider);
         Frames(1);
 
         int NewDestination = Level.LastDestinationAirportID;
@@ -91,6 +111,8 @@ public class MissionTests : GameTest
         Assert.True(Airport(NewDestination).Obj.GetComponent<RunwayData>().RunwayPos.gameObject.activeSelf);
         Assert.Equal(OldDestination, Level.SelectedSpawnAirportID);
         Assert.Equal(1, Level.ActiveLevelStage);
+        Assert.False(Destination.IsActive);
+        Assert.True(Zone(NewDestination).IsActive);
         float Added = TimerManager.Instance.TimeRemaining - Time + EngineHost.FrameTime;
         Assert.InRange(Added, 99.9f, 150.0f);
         Assert.Contains("+" + Mathf.RoundToInt(Added) + " seconds!", Log);
@@ -196,7 +218,24 @@ public class MissionTests : GameTest
     [Fact]
     public void Rings()
     {
-        MenuScreenManager.Instance.MainMap.SetActive(true);
+        // The flown plane collects a ring it enters, with its minimap marker; another plane does not.
+        StartMission();
+        GameObject Ring = Level.CollectableRings[5];
+        Ring.SendMessage("OnTriggerEnter", Find("Plane2").GetComponent<Collider>());
+        Ring.SendMessage("OnTriggerEnter", CurrentPlane.GetComponent<Collider>());
+        Frames(1);
+        Assert.False(Ring);
+        Assert.Equal(99, Level.CollectableRings.Count);
+        Assert.Equal(1, SaveDataManager.Instance.PlayerAnalytics.TotalRingsCollected);
+        IDictionary Markers = (IDictionary)typeof(MinimapManager).GetField("Markers", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MinimapManager.Instance);
+        List<object> RingMarkers = ((IList)Markers[MinimapManager.MarkerType.Collectable]).Cast<object>().ToList();
+        Assert.Null(RingMarkers[5]);
+        Assert.Equal(99, RingMarkers.Count(Marker => Marker != null));
+
+        Level.RetryLevel();
+        Wait(2.5f);
+        Assert.Equal(99, Level.CollectableRings.Count);
+
         int Mask = Level.RingCollisionLayers;
 
         Level.GenerateRandomRingPositions();
