@@ -11,9 +11,12 @@ public class JeepDropHandler : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Any collision counts as a landing and hides the parachute.
+	/// The first collision of a drop counts as its landing and hides the parachute.
 	/// </summary>
 	public void OnCollisionEnter(Collision Obj) {
+		if(!JeepDropManager.Instance.IsJeepDropping) {
+			return;
+		}
 		JeepDropManager.Instance.OnJeepLanded(transform.position);
 		SelfParachute.SetActive(false);
 	}

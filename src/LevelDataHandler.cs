@@ -38,12 +38,13 @@ public class LevelDataHandler : MonoBehaviour {
 	
 	/// <summary>
 	/// SpawnPoints must not be empty. The chosen index also picks the matching airport of level 0,
-	/// so both lists must line up. HasInit is set before the call, so LevelInit and this method
-	/// call each other only once.
+	/// so both lists must line up. Before the first LevelInit this hands over to it, and LevelInit
+	/// makes the one selection.
 	/// </summary>
 	public void SelectSpawnPoint() {
 		if(!HasInit) {
 			LevelInit();
+			return;
 		}
 		
 		int newSpawnID = Random.Range(0, SpawnPoints.Count);
@@ -95,11 +96,11 @@ public class LevelDataHandler : MonoBehaviour {
 	
 	public void WaypointHit(WaypointHandler WaypointData) {
 		int WaypointID = GetWaypointID(WaypointData);
-		// The count grows on every hit, whether or not the waypoint was active.
-		TotalWaypointsCollected ++;
 		
 		
+		// Only the active waypoint counts; inactive or collected ones are passed through.
 		if(Waypoints[WaypointID].WaypointState == WaypointHandler.WaypointStates.Active) {
+			TotalWaypointsCollected ++;
 		    // The pitch runs from 1 toward 1.5 as hits accumulate; e.g. 2 of 4 gives 1.25.
 		    SoundManager.Instance.PlaySound(SoundManager.SoundList.WaypointCollected, Mathf.InverseLerp(0.0F, Waypoints.Count, TotalWaypointsCollected) * 0.5F + 1.0F);
 			Waypoints[WaypointID].SetState(WaypointHandler.WaypointStates.Collected);

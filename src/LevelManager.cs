@@ -114,7 +114,10 @@ public class LevelManager : MonoBehaviour
 
         for (int i = 0; i < LevelOnlyObjects.Count; ++i)
         {
-            LevelOnlyObjects[i].SetActive(false);
+            if (LevelOnlyObjects[i] != null)
+            {
+                LevelOnlyObjects[i].SetActive(false);
+            }
         }
 
         // Destroy our cached rings to save on memory.
@@ -227,7 +230,7 @@ public class LevelManager : MonoBehaviour
         for (int i = 0; i < CollectableRingPositions.Count; ++i)
         {
             DebugRingsInScene.Add((GameObject)Instantiate(CollectableRing, CollectableRingPositions[i], Quaternion.identity));
-            DebugRingsInScene[i].transform.parent = RingContainer.transform;
+            DebugRingsInScene[DebugRingsInScene.Count - 1].transform.parent = RingContainer.transform;
         }
     }
 

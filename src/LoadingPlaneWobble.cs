@@ -18,8 +18,9 @@ public class LoadingPlaneWobble : MonoBehaviour
 	void Update () 
     {
         // A new random target is drawn each frame and eased toward, so the plane jitters around
-        // its start pose within WobbleAmount.
-        transform.localEulerAngles = Vector3.Lerp(transform.localEulerAngles, InitialRotation + new Vector3(Random.Range(-WobbleAmount, WobbleAmount), Random.Range(-WobbleAmount, WobbleAmount), Random.Range(-WobbleAmount, WobbleAmount)), Time.deltaTime * 10.0f);
+        // its start pose within WobbleAmount. Eased as a rotation, since the Euler angles read back
+        // wrap at 360 and would swing the long way round near zero.
+        transform.localRotation = Quaternion.Lerp(transform.localRotation, Quaternion.Euler(InitialRotation + new Vector3(Random.Range(-WobbleAmount, WobbleAmount), Random.Range(-WobbleAmount, WobbleAmount), Random.Range(-WobbleAmount, WobbleAmount))), Time.deltaTime * 10.0f);
         transform.localPosition = Vector3.Lerp(transform.localPosition, InitialPosition + new Vector3(Random.Range(-WobbleAmount, WobbleAmount), Random.Range(-WobbleAmount, WobbleAmount), Random.Range(-WobbleAmount, WobbleAmount)), Time.deltaTime * 5.0f);
     }
 }

@@ -210,7 +210,8 @@ public class MenuScreenManager : MonoBehaviour
 		if (RequestedScreen == ScreenNames.Unknown)
 			return;
 
-		if (IsScreenOpen(RequestedScreen))
+		// After a close-all the screen is at most tweening out, so it is queued below, not refused.
+		if (!ForceCloseAll && IsScreenOpen(RequestedScreen))
         {
             DebugLog("Requested to open " + RequestedScreen.ToString() + " however this screen is already open!");
             return;

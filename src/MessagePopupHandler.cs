@@ -38,12 +38,14 @@ public class MessagePopupHandler : MonoBehaviour
         else
             ContinueMessageLabel.parent.cachedGameObject.SetActive(false);
 
-        // Set on every call, so showing a non-pausing popup over a pausing one means the later
-        // Close will not restore the pause.
-        DidLastPopPause = PauseUntilDismiss;
+        // A popup shown over a pausing one that is still open keeps that pause and the state saved
+        // before it, so Close still restores it.
+        bool WasPausing = DidLastPopPause;
+        DidLastPopPause = PauseUntilDismiss || WasPausing;
         if (PauseUntilDismiss)
         {
-            PauseStateBeforeMessage = GameManager.Instance.IsPaused;
+            if (!WasPausing)
+                PauseStateBeforeMessage = GameManager.Instance.IsPaused;
             GameManager.Instance.TogglePause(true);
         }
     }
@@ -54,5 +56,6 @@ public class MessagePopupHandler : MonoBehaviour
 
         if (DidLastPopPause)
             GameManager.Instance.TogglePause(PauseStateBeforeMessage);
+        DidLastPopPause = false;
     }
 }

@@ -159,6 +159,14 @@ public class MenuTests : GameTest
         Assert.False(Find("MessagePopup").activeSelf);
         Assert.False(GameManager.Instance.IsPaused);
         Assert.Equal(1.0f, Time.timeScale);
+
+        // Popups shown over a pausing one, pausing or not, leave the game running once closed.
+        MessagePopupHandler.Instance.SetValues("Note", "First", "", true);
+        MessagePopupHandler.Instance.SetValues("Note", "Second", "", false);
+        MessagePopupHandler.Instance.SetValues("Note", "Third", "", true);
+        Key(KeyCode.Escape);
+        Assert.False(Find("MessagePopup").activeSelf);
+        Assert.False(GameManager.Instance.IsPaused);
     }
 
     [Fact]
@@ -232,5 +240,13 @@ public class MenuTests : GameTest
         Wait(0.3f);
         Assert.True(IsOpen(Screen.PlaneSelect));
         Assert.Contains("There are 1 screens waiting to be opened!", Output.ToString());
+
+        // A close-all open of the screen under an overlay opens that screen again.
+        Menu.OpenScreen(Screen.Options);
+        Wait(0.3f);
+        Menu.OpenScreen(Screen.PlaneSelect, true);
+        Wait(0.6f);
+        Assert.True(IsOpen(Screen.PlaneSelect));
+        Assert.False(IsOpen(Screen.Options));
     }
 }

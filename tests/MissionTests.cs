@@ -38,6 +38,13 @@ public class MissionTests : GameTest
     [Fact]
     public void MissionStart()
     {
+        // A starting position asked for before LevelInit selects one spawn airport, not two.
+        List<AirportData> Airports = Level.Levels[0].SpawnAirports;
+        Level.CurLevelDataHandler.SpawnPoints = Airports.Select(Spawn => Spawn.Obj.GetComponent<RunwayData>().SpawnPosFwd).ToList();
+        Airports.ForEach(Spawn => Spawn.Obj.SetActive(false));
+        Level.CurLevelDataHandler.GetStartingPosition();
+        Assert.Single(Airports, Spawn => Spawn.Obj.activeSelf);
+
         StartMission(0);
 
         Assert.True(IsOpen(Screens.Ingame));
@@ -202,6 +209,13 @@ public class MissionTests : GameTest
         Assert.Equal(WaypointHandler.WaypointStates.Active, Handler.Waypoints[0].WaypointState);
         Assert.Equal(WaypointHandler.WaypointStates.Inactive, Handler.Waypoints[1].WaypointState);
         Assert.False(Goal.activeSelf);
+
+        // Inactive waypoints flown through count for nothing.
+        Find("Waypoint2").SendMessage("OnTriggerEnter");
+        Find("Waypoint3").SendMessage("OnTriggerEnter");
+        Find("Waypoint3").SendMessage("OnTriggerEnter");
+        Assert.Equal(WaypointHandler.WaypointStates.Inactive, Handler.Waypoints[1].WaypointState);
+        Assert.False(Handler.HasCollectedAllWaypoints());
 
         for (int i = 0; i < 3; i++)
         {

@@ -50,6 +50,12 @@ public class Transform : Component
 
     public Vector3 localScale { get; set; } = Vector3.one;
 
+    public Quaternion localRotation
+    {
+        get { return Quaternion.Euler(localEulerAngles); }
+        set { localEulerAngles = value.eulerAngles; }
+    }
+
     Vector3 WorldAngles => ParentTransform is null ? localEulerAngles : ParentTransform.WorldAngles + localEulerAngles;
 
     public Vector3 position

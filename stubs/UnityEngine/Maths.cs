@@ -88,6 +88,19 @@ public struct Quaternion
     {
         return new Quaternion { eulerAngles = new Vector3(x, y, z) };
     }
+
+    public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
+
+    // Eases each angle along its shorter way round, with t clamped to 0..1.
+    public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
+    {
+        Vector3 From = a.eulerAngles, To = b.eulerAngles;
+        Vector3 Turn = new Vector3(ShortestTurn(From.x, To.x), ShortestTurn(From.y, To.y), ShortestTurn(From.z, To.z));
+        return Euler(From + Turn * Mathf.Clamp(t, 0f, 1f));
+    }
+
+    // The turn from one angle to another in -180..180 degrees.
+    static float ShortestTurn(float From, float To) => ((To - From) % 360f + 540f) % 360f - 180f;
 }
 
 public struct Color
