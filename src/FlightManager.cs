@@ -458,7 +458,6 @@ public class FlightManager : MonoBehaviour
     /// </summary>
     public IEnumerator DelayedFailLevel(CrashTypes CrashReason)
     {
-        float RealtimeDelay = 0;
         int RandVal = UnityEngine.Random.Range(0, 3);
         switch(CrashReason)
         {

@@ -87,9 +87,9 @@ public class Joystick_NGUI : MonoBehaviour {
   
     // Each axis is clamped to the matching part of a MoveDistance-long vector along the position.
     // With MoveDistance 50, (60,0) becomes (50,0) and (40,40) becomes about (35.4,35.4).
-    Vector3 OppAngle = (Vector2.zero - Position).normalized;
+    Vector3 OppDirection = (Vector2.zero - Position).normalized;
     
-    Vector2 MaxTravel = new Vector2((OppAngle * MoveDistance).x, (OppAngle * MoveDistance).y);
+    Vector2 MaxTravel = new Vector2((OppDirection * MoveDistance).x, (OppDirection * MoveDistance).y);
 	
     Position = new Vector2(Mathf.Clamp(Position.x, -Mathf.Abs(MaxTravel.x), Mathf.Abs(MaxTravel.x)), Mathf.Clamp(Position.y, -Mathf.Abs(MaxTravel.y), Mathf.Abs(MaxTravel.y)));
 	

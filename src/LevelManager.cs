@@ -316,12 +316,12 @@ public class LevelManager : MonoBehaviour
     public void RandomizeRingPositions(int LimitSorting = -1)
     {
         List<Vector3> AutomaticRings = new List<Vector3>();
-        int FurthestList = CollectableRingPositions.Count;
+        int TotalPositions = CollectableRingPositions.Count;
         int NumRings = 0;
 
         // A LimitSorting larger than the list count makes Random.Range return 0 on an empty list
         // and RemoveAt throw.
-        while(NumRings < (LimitSorting >= 0 ? LimitSorting : FurthestList))
+        while(NumRings < (LimitSorting >= 0 ? LimitSorting : TotalPositions))
         {
             int ListPos = Random.Range(0, CollectableRingPositions.Count);
             AutomaticRings.Add(CollectableRingPositions[ListPos]);
