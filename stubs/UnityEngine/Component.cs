@@ -66,7 +66,7 @@ public class Transform : Component
 
     public Quaternion rotation
     {
-        get { return Quaternion.Euler(WorldAngles.x, WorldAngles.y, WorldAngles.z); }
+        get { return Quaternion.Euler(WorldAngles); }
         set { localEulerAngles = ParentTransform is null ? value.eulerAngles : value.eulerAngles - ParentTransform.WorldAngles; }
     }
 
